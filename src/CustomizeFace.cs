@@ -110,7 +110,7 @@ public class CustomizeFace : MonoBehaviour
 
         DummyFace.SetActive(true);
         editingEnabled = true;
-        GameManager.gameState = GameManager.state.menu_views;
+        GameManager.gameState = GAME_STATE.MENU_VIEWS;
     }
 
     /// <summary>
@@ -133,7 +133,7 @@ public class CustomizeFace : MonoBehaviour
 
     public void cancelCustom() {
         DummyFace.SetActive(false);
-        GameManager.gameState = GameManager.state.smash_ready;
+        GameManager.gameState = GAME_STATE.INPLAY;
         editingEnabled = false;
     }
 
@@ -153,7 +153,7 @@ public class CustomizeFace : MonoBehaviour
             material.mainTextureOffset = mMaterialFace.mainTextureOffset;
         }
 
-        GameManager.gameState = GameManager.state.smash_ready;
+        GameManager.gameState = GAME_STATE.INPLAY;
         editingEnabled = false;
     }
 

@@ -106,9 +106,9 @@ public class WeaponClawRaycast : WeaponExtension
 
                             //slightly offset for a random hit look
                             Quaternion offset = Quaternion.FromToRotation(-Vector3.forward, hit.normal);
-                            // This replaces the surface-normal rotation with a random spin about Z
-                            // from 0 to 90 degrees.
-                            offset = Quaternion.AngleAxis(Random.Range(0f, 90f), Vector3.forward);
+                            // A random spin about Z from 0 to 90 degrees on top of the surface-normal
+                            // rotation, so the decal still lies on the surface.
+                            offset = offset * Quaternion.AngleAxis(Random.Range(0f, 90f), Vector3.forward);
 
                             UVPaint.Create(hit.transform.root.gameObject,
                                 HitPos,

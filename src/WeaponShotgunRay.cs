@@ -125,8 +125,8 @@ public class WeaponShotgunRay : WeaponExtension
                                 UVPaint.DecalSize(1.5f)
                             );
 
-                            // The <= bound runs pelletCount + 1 rays, e.g. 1 gives 2 pellets.
-                            for (int i = 0; i <= pelletCount; i++)
+                            // One ray per pellet.
+                            for (int i = 0; i < pelletCount; i++)
                             {
                                 //random trail hit effect
                                 shotDir.LookAt(hit.point);
