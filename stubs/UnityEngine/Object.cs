@@ -49,20 +49,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        object value = f.GetValue(c);
-                        if (value is Object o && map.TryGetValue(o, out Object mapped))
-                        {
-                            f.SetValue(c, mapped);
-                        }
-                        else if (value is Object[] array && array.Any(e => !(e is null) && map.ContainsKey(e)))
-                        {
-                            var remapped = (Object[])array.Clone();
-                            for (int i = 0; i < remapped.Length; i++)
-                            {
-                                if (!(remapped[i] is null) && map.TryGetValue(remapped[i], out mapped)) { remapped[i] = mapped; }
-                            }
-                            f.SetValue(c, remapped);
-                        }
+                        if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object mapped)) { f.SetValue(c, mapped); }
                     }
                 }
             }

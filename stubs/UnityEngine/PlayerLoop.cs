@@ -36,6 +36,7 @@ namespace UnityEngine
             {
                 if (b.isActiveAndEnabled) { Call(b, "Update", null); }
             }
+            // Objects shown during Update start before their first trigger or particle message.
             StartNew();
             Triggers();
             foreach (ParticleSystem particles in Active<ParticleSystem>())
