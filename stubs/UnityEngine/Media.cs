@@ -42,7 +42,6 @@ namespace UnityEngine
         float playTime = -1;
 
         public AnimationClip clip { get; set; }
-        public bool isPlaying => playTime >= 0;
 
         public bool Play()
         {
@@ -52,7 +51,7 @@ namespace UnityEngine
 
         internal void Step(float deltaTime)
         {
-            if (!isPlaying) { return; }
+            if (playTime < 0) { return; }
             float from = playTime;
             playTime += deltaTime;
             foreach (AnimationEvent e in clip.events.ToArray())

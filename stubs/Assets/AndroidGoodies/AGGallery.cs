@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DeadMosquito.AndroidGoodies
 {
-    public enum ImageResultSize { Original, Max512 }
+    public enum ImageResultSize { Max512 }
 
     public class PickedImage
     {
@@ -29,8 +29,8 @@ namespace DeadMosquito.AndroidGoodies
         /// <summary>Host: the file the user picks in the gallery.</summary>
         public static string pickedFile;
 
-        /// <summary>Decodes the picked file into a texture of its size, its long side capped for
-        /// Max512 and named after the file; an unreadable or unset file calls onError.</summary>
+        /// <summary>Decodes the picked file into a texture of its size, its long side capped at
+        /// 512 and named after the file; an unreadable or unset file calls onError.</summary>
         public static void PickImageFromGallery(Action<PickedImage> onSuccess, Action<string> onError, ImageResultSize maxSize, bool loadImageDataAsynchronously)
         {
             ImageResult image;
@@ -43,7 +43,7 @@ namespace DeadMosquito.AndroidGoodies
                 onError(e.Message);
                 return;
             }
-            float scale = maxSize == ImageResultSize.Max512 ? Math.Min(1f, 512f / Math.Max(image.Width, image.Height)) : 1;
+            float scale = Math.Min(1f, 512f / Math.Max(image.Width, image.Height));
             Texture2D texture = new Texture2D((int)Math.Round(image.Width * scale), (int)Math.Round(image.Height * scale));
             texture.name = Path.GetFileNameWithoutExtension(pickedFile);
             onSuccess(new PickedImage(pickedFile, texture));
