@@ -47,9 +47,8 @@ public class Flamethrower : WeaponExtension
             Vector3 aim = new Vector3(0, 0, 0);
             int aimDiffX = Random.Range(-10, 10);
             int aimDiffY = Random.Range(-10, 10);
-            // The mouse is used in the Windows editor and the first touch on Android. On any other
-            // platform the aim stays at screen (0,0).
-            if (Application.platform == RuntimePlatform.WindowsEditor) {
+            // The first touch is used on Android and the mouse on every other platform.
+            if (Application.platform != RuntimePlatform.Android) {
                 aim = Input.mousePosition;
             }
             if (Application.platform == RuntimePlatform.Android)
@@ -101,10 +100,10 @@ public class Flamethrower : WeaponExtension
                         UVPaint.DecalSize(1));
 
 
-                        // The flames spawn at the main aim hit and are parented to that object so
-                        // they move with it.
-                        GameObject burns = Instantiate(flamesBurnPrefab, hit.point, Quaternion.identity);
-                        burns.transform.SetParent(hit.transform);
+                        // The flames spawn where this burn ray hit and are parented to that object
+                        // so they move with it.
+                        GameObject burns = Instantiate(flamesBurnPrefab, hit2.point, Quaternion.identity);
+                        burns.transform.SetParent(hit2.transform);
 
 
                         // Each scattered ray that lands pays EARN_CASH, up to three per tick, and

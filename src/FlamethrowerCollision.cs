@@ -61,7 +61,7 @@ public class FlamethrowerCollision : MonoBehaviour
                     }
                     if (limitFire >= 20)
                     {
-                        limitFire = 0;
+                        break;
                     }
                 }
             }

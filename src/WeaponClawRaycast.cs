@@ -70,9 +70,8 @@ public class WeaponClawRaycast : WeaponExtension
                         int randX = Random.Range(-12, 12);
                         int randY = Random.Range(-12, 12);
 
-                        // On platforms other than these, hitRayPos stays at the screen corner
-                        // (0,0) plus jitter.
-                        if (Application.platform == RuntimePlatform.WindowsEditor)
+                        // The mouse is used everywhere but on phones, which use the first touch.
+                        if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                         {
                             hitRayPos = Input.mousePosition;
                         }

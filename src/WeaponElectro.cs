@@ -76,7 +76,7 @@ public class WeaponElectro : WeaponExtension
 
                     Vector3 hitPos = new Vector3(0, 0, 0);
 
-                    if (Application.platform == RuntimePlatform.WindowsEditor)
+                    if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                     {
                         hitPos = Input.mousePosition;
                     }

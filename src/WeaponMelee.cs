@@ -54,7 +54,7 @@ public class WeaponMelee : WeaponExtension
                     int randX = Random.Range(-4, 4);
                     int randY = Random.Range(-4, 4);
 
-                    if (Application.platform == RuntimePlatform.WindowsEditor)
+                    if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                     {
                         hitPos = Input.mousePosition;
                     }

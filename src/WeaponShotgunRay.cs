@@ -95,7 +95,7 @@ public class WeaponShotgunRay : WeaponExtension
                         int randX = Random.Range(-12, 12);
                         int randY = Random.Range(-12, 12);
 
-                        if (Application.platform == RuntimePlatform.WindowsEditor)
+                        if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                         {
                             hitRayPos = Input.mousePosition;
                         }

@@ -67,6 +67,20 @@ public class ClickWeaponTests : SceneTest
         Assert.Equal(0, Money);
     }
 
+    [Theory]
+    [InlineData("Punch")]
+    [InlineData("Melee")]
+    [InlineData("Claw")]
+    [InlineData("Shotgun")]
+    [InlineData("Electro")]
+    [InlineData("Flamethrower")]
+    public void DesktopBuildAimsAtThePointer(string weapon)
+    {
+        Application.platform = RuntimePlatform.WindowsPlayer;
+        Run("select " + weapon, "fire 400 300 1", "wait 1");
+        Assert.NotEmpty(UVPaint.decals);
+    }
+
     [Fact]
     public void StrayAttackHitPaysAndPaintsNothing()
     {

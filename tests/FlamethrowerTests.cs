@@ -30,6 +30,18 @@ public class FlamethrowerTests : SceneTest
     }
 
     [Fact]
+    public void BurnFlamesSpawnOnWhatTheBurnRayHitsWhenTheAimMisses()
+    {
+        BigTorso();
+        Weapon("Flamethrower").GetComponent<Flamethrower>().layerMask = 0;
+        Run("select Flamethrower");
+        Hold(0);
+        GameObject[] burning = GameObject.FindGameObjectsWithTag("Burning");
+        Assert.Equal(3, burning.Length);
+        Assert.All(burning, burn => Assert.Equal(Limb("Torso").transform, burn.transform.parent));
+    }
+
+    [Fact]
     public void SwitchingWeaponMidFireStopsTheFlame()
     {
         Run("select Flamethrower");

@@ -8,7 +8,7 @@ namespace UnityEngine
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { WindowsEditor, WindowsPlayer, Android, IPhonePlayer }
 
     public struct Vector2
     {
