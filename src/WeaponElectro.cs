@@ -53,9 +53,8 @@ public class WeaponElectro : WeaponExtension
 
                 EventSystem.current.RaycastAll(pointer, raycastResults);
 
-                bool ISUI = true;
-                // Any UI-layer (5) result under the pointer blocks the attack; ISUI true means no
-                // UI was hit.
+                bool notOverUI = true;
+                // Any UI-layer (5) result under the pointer blocks the attack.
                 if (raycastResults.Count > 0)
                 {
                     foreach (RaycastResult hit in raycastResults)
@@ -64,14 +63,14 @@ public class WeaponElectro : WeaponExtension
                         if (hit.gameObject.layer == 5)
                         {
                             Debug.Log("Hit UI Obj!");
-                            ISUI = false;
+                            notOverUI = false;
                         }
                     }
                 }
 
 
                 //if clicking over a game object like UI then dont perform a hit raycast
-                if (!EventSystem.current.IsPointerOverGameObject() && ISUI)
+                if (!EventSystem.current.IsPointerOverGameObject() && notOverUI)
                 {
 
                     Vector3 hitPos = new Vector3(0, 0, 0);

@@ -66,7 +66,7 @@ public class WeaponShotgunRay : WeaponExtension
 
                 // Set to false when any UI-layer (5) object is under the pointer, which blocks
                 // firing.
-                bool ISUI = true;
+                bool notOverUI = true;
                 if (raycastResults.Count > 0)
                 {
                     foreach(RaycastResult hit in raycastResults)
@@ -75,14 +75,14 @@ public class WeaponShotgunRay : WeaponExtension
                         if (hit.gameObject.layer == 5)
                         {
                             Debug.Log("Hit UI Obj!");
-                            ISUI = false;
+                            notOverUI = false;
                         }
                     }
                 }
 
 
                 //if clicking over a game object like UI then dont perform a hit raycast
-                if (!EventSystem.current.IsPointerOverGameObject() && ISUI)
+                if (!EventSystem.current.IsPointerOverGameObject() && notOverUI)
                 {
                     //decrement wait timer
                     currentWaitTime -= Time.deltaTime;
