@@ -179,13 +179,13 @@ public class CustomizeFace : MonoBehaviour
             // example, 300x600 gives 0.5 and scale (1, 0.5).
             if (customTexture.height > customTexture.width)
             {              
-                adjustScale = (float)customTexture.width / (float)customTexture.height;
+                adjustScale = (float)customTexture.width / customTexture.height;
 
                 mMaterialFace.mainTextureScale = new Vector2(1, adjustScale);
                 mMaterialBackground.mainTextureScale = new Vector2(1, adjustScale);
             }
             else {
-                adjustScale = (float)customTexture.height / (float)customTexture.width;
+                adjustScale = (float)customTexture.height / customTexture.width;
 
                 mMaterialFace.mainTextureScale = new Vector2(adjustScale, 1);
                 mMaterialBackground.mainTextureScale = new Vector2(adjustScale, 1);

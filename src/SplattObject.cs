@@ -91,7 +91,7 @@ public class SplattObject : WeaponExtension
         // Only objects on layer 9 pay the reward; the push and decal apply to any hit.
         if (hitInfo.hitGameObject && (hitInfo.hitGameObject.layer == 9))
         {
-            int val = PlayerPrefs.GetInt("money", 0); ;
+            int val = PlayerPrefs.GetInt("money", 0);
             val += EARN_CASH;
             PlayerPrefs.SetInt("money", val);
             mMenu.UpdateMoneyCounter(val);

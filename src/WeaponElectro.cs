@@ -28,7 +28,7 @@ public class WeaponElectro : WeaponExtension
     {
         // Needs a Dummy in the scene with at least one limb Rigidbody; an empty list makes the
         // index below fail.
-        limbsList = FindObjectOfType<Dummy>().GetComponent<Dummy>().limbsRigidbody;
+        limbsList = FindObjectOfType<Dummy>().limbsRigidbody;
 
         mMenu = GameObject.Find("UI").GetComponent<Menu>();
         mCamera = Camera.main;
