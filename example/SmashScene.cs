@@ -70,7 +70,7 @@ public class SmashScene
         zoomScrollbar.value = 0.5f;
 
         // The dummy: its torso is what the main camera sees at screen (400, 300).
-        GameObject root = Make("Dummy", new Vector3(0, 1, 0));
+        GameObject root = Make("Dummy", Vector3.up);
         dummy = root.AddComponent<Dummy>();
         var limbs = new List<Rigidbody>();
         foreach (var (name, position, radius) in new[] {
@@ -84,7 +84,7 @@ public class SmashScene
             limb.AddComponent<CharacterJoint>();
         }
         dummy.limbsRigidbody = limbs.ToArray();
-        dummy.dummyMeshObj = Make("DummyMesh", new Vector3(0, 1, 0), root.transform);
+        dummy.dummyMeshObj = Make("DummyMesh", Vector3.up, root.transform);
         dummy.dummyMeshObj.tag = "dummy_mesh";
         dummyMesh = dummy.dummyMeshObj.AddComponent<SkinnedMeshRenderer>();
         dummyMesh.materials = new[] { new Material { mainTexture = Art("body") }, new Material { mainTexture = Art("face") } };

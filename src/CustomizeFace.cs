@@ -124,8 +124,8 @@ public class CustomizeFace : MonoBehaviour
         Material material = GameObject.FindGameObjectWithTag("dummy_mesh").GetComponent<SkinnedMeshRenderer>().materials[1];
 
         material.mainTexture = initTexture;
-        material.mainTextureOffset = new Vector2(0, 0);
-        material.mainTextureScale = new Vector2(1, 1);
+        material.mainTextureOffset = Vector2.zero;
+        material.mainTextureScale = Vector2.one;
 
         mMaterialBackground.mainTexture = initTexture;
         mMaterialFace.mainTexture = initTexture;

@@ -44,7 +44,7 @@ public class Flamethrower : WeaponExtension
     {
         if (Input.GetButton("Fire1"))
         {
-            Vector3 aim = new Vector3(0, 0, 0);
+            Vector3 aim = Vector3.zero;
             int aimDiffX = Random.Range(-10, 10);
             int aimDiffY = Random.Range(-10, 10);
             // The first touch is used on Android and the mouse on every other platform.

@@ -127,7 +127,7 @@ public class SplattObject : WeaponExtension
             foreach (Transform trans in rootFracturedParts.transform)
             {
                 Rigidbody rbody = trans.GetComponent<Rigidbody>();
-                rbody.AddTorque(new Vector3(1f, 1f, 1f));
+                rbody.AddTorque(Vector3.one);
             }
         }
 

@@ -64,7 +64,7 @@ public class WeaponClawRaycast : WeaponExtension
                     {
                         currentWaitTime = waitTime;
 
-                        Vector3 hitRayPos = new Vector3(0, 0, 0);
+                        Vector3 hitRayPos = Vector3.zero;
                         // Random.Range with ints excludes the max, so the jitter is -12 to 11
                         // pixels.
                         int randX = Random.Range(-12, 12);

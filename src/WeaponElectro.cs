@@ -73,7 +73,7 @@ public class WeaponElectro : WeaponExtension
                 if (!EventSystem.current.IsPointerOverGameObject() && notOverUI)
                 {
 
-                    Vector3 hitPos = new Vector3(0, 0, 0);
+                    Vector3 hitPos = Vector3.zero;
 
                     if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                     {

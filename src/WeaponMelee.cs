@@ -49,7 +49,7 @@ public class WeaponMelee : WeaponExtension
 
                     RaycastHit hit;
 
-                    Vector3 hitPos = new Vector3(0, 0, 0);
+                    Vector3 hitPos = Vector3.zero;
                     // randX and randY are never applied to hitPos here.
                     int randX = Random.Range(-4, 4);
                     int randY = Random.Range(-4, 4);

@@ -47,7 +47,7 @@ public class WeaponPunch : WeaponExtension
                 if (!EventSystem.current.IsPointerOverGameObject())
                 {
 
-                    Vector3 hitPos = new Vector3(0, 0, 0);
+                    Vector3 hitPos = Vector3.zero;
 
                     if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
                     {

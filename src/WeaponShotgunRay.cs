@@ -91,7 +91,7 @@ public class WeaponShotgunRay : WeaponExtension
                     {
                         currentWaitTime = waitTime;
 
-                        Vector3 hitRayPos = new Vector3(0,0,0);
+                        Vector3 hitRayPos = Vector3.zero;
                         int randX = Random.Range(-12, 12);
                         int randY = Random.Range(-12, 12);
 
